@@ -44,8 +44,7 @@ namespace FirmwareUpgrade
         private static string hexPath = "";
         private static string picType = "";
         /// <summary>
-        /// Set only by type-04 records and never cleared by the entry points, so a value left by
-        /// one parse applies to a later file that has no type-04 record of its own.
+        /// Set by type-04 records and cleared by ParseFile, so each file starts at upper address 0.
         /// </summary>
         private static byte upperAddress = 0;
         /// <summary>
@@ -268,8 +267,8 @@ namespace FirmwareUpgrade
 
             tString = "    ";
             // Each byte is emitted as "0xNN," and a line is written after every 16th byte (iDex
-            // 15, 31, …); CRLF is appended on top of WriteLine's own line end, which leaves a
-            // blank line between groups.
+            // 15, 31, …) and after the last; CRLF is appended on top of WriteLine's own line end,
+            // which leaves a blank line between groups.
             for (int iDex = 0; iDex < tAppImagge.appDataForUpgrade.Count(); iDex++)
             {
                 tString += "0x" + tAppImagge.appDataForUpgrade[iDex].ToString("X2") + ",";
@@ -280,6 +279,10 @@ namespace FirmwareUpgrade
 
                     tString = "    ";
                 }
+            }
+            if (tString != "    ")
+            {
+                tOut.WriteLine(tString + CRLF);
             }
 
             tOut.WriteLine("    };" + CRLF);
@@ -299,6 +302,10 @@ namespace FirmwareUpgrade
                     tString = "    ";
                 }
             }
+            if (tString != "    ")
+            {
+                tOut.WriteLine(tString + CRLF);
+            }
 
             tOut.WriteLine("    };" + CRLF);
 
@@ -316,6 +323,10 @@ namespace FirmwareUpgrade
 
                     tString = "    ";
                 }
+            }
+            if (tString != "    ")
+            {
+                tOut.WriteLine(tString + CRLF);
             }
 
             tOut.WriteLine("    };" + CRLF);
@@ -399,6 +410,7 @@ namespace FirmwareUpgrade
             try
             {
                 hexPath = filename;
+                upperAddress = 0;
                 // From here through the switch, the setup is identical to ParseDataStruct;
                 // parseLines depends on every static assigned here.
                 picType = "24";
@@ -478,9 +490,6 @@ namespace FirmwareUpgrade
                 if (exit_code == ErrorCodes.EXITGOOD)
                 {
                     byte[] file = actualFileBuffer.ToArray();
-                    // If parseLines returned without an end-of-file record, actualFileBuffer is
-                    // empty. The array size is then negative for any APP_OFFSET above 0, and the
-                    // exception lands in the catch, returning an empty AppImage.
                     byte[] comp_file = new byte[file.Length - APP_OFFSET];     //strip off the boot data prior to uploading.  Then the CRC Dest will start at 0x0000
                     Array.Copy(file, APP_OFFSET, comp_file, 0, comp_file.Length); 
                     // Combines the full 4-byte-per-word image for hex output, the packed image
@@ -503,7 +512,7 @@ namespace FirmwareUpgrade
 
         /// <summary>
         /// Returns at the first bad line, or at the end-of-file record after building and checking
-        /// the CRC. Returns EXITGOOD if the lines run out first.
+        /// the CRC. Returns NOEOF if the lines run out first.
         /// </summary>
         private static ErrorCodes parseLines(string[] lines)
         {
@@ -662,12 +671,12 @@ namespace FirmwareUpgrade
                     // save the program to global variable to be committed after CRC validation
                     if (address < DEST_FILE_SIZE)
                     {
-                        // Unless keepBoot is set, data records below ACTUAL_APP_OFFSET * 2 / 3 are
-                        // dropped, so that region keeps the filler; records with no bytes are not
-                        // affected.
-                        if (!keepBoot && address < ((ACTUAL_APP_OFFSET * 2) / 3) && numBytes > 0)
+                        // Unless keepBoot is set, data records below the application start's hex
+                        // address ACTUAL_APP_OFFSET * 2 are dropped, so that region keeps the
+                        // filler; records with no bytes are not affected.
+                        if (!keepBoot && address < (ACTUAL_APP_OFFSET * 2) && numBytes > 0)
                         {
-                            lineNumber = (int)((ACTUAL_APP_OFFSET * 2) / 3);
+                            lineNumber = (int)(ACTUAL_APP_OFFSET * 2);
                         }
                         else
                         {
@@ -696,7 +705,8 @@ namespace FirmwareUpgrade
 
             // Reached only when no end-of-file record appears; actualFileBuffer is then still
             // empty and no CRC has been written.
-            return ErrorCodes.EXITGOOD; 
+            Console.WriteLine("Error: No end of file record.");
+            return ErrorCodes.NOEOF;
         }
 
         /*

@@ -44,6 +44,31 @@ namespace Z1_DeviceClass
         };
 
         // --
+        //  Commands sent to the device, by their Z1_Messages tokens
+        // --
+        public enum Z1_CommCommands : byte
+        {
+            ResetDevice = Z1_Messages.MSG_ResetDevice,
+            GetFirmware = Z1_Messages.MSG_GetFirmwareVersion,
+            SetRecipe = Z1_Messages.MSG_UpdateRecipe,
+            GetRecipe = Z1_Messages.MSG_GetRecipeFromDevice,
+            GetDeviceID = Z1_Messages.MSG_GetDeviceID,
+            SetDeviceID = Z1_Messages.MSG_UpdateDeviceID,
+            GetPhysiciansID = Z1_Messages.MSG_GetPhysiciansID,
+            SetPhysiciansID = Z1_Messages.MSG_SetPhysiciansID,
+            GetPatientsID = Z1_Messages.MSG_GetPatientID,
+            SetPatientsID = Z1_Messages.MSG_SetPatientID,
+            GetDateTime = Z1_Messages.MSG_GetDateTime,
+            SetDateTime = Z1_Messages.MSG_UpdateDateTime,
+            DeleteEvents = Z1_Messages.MSG_ResetDatabase,
+            EventUploadStart = Z1_Messages.MSG_EventsUpload_Start,
+            EventUploadNext = Z1_Messages.MSG_EventsUpload_Next,
+            FirmwareUpgradeStart = Z1_Messages.MSG_FirmwareUpgrade_Start,
+            FirmwareUpgradeData = Z1_Messages.MSG_FirmwareUpgrade_NextPacket,
+            FirmwareUpgradeComplete = Z1_Messages.MSG_FirmwareUpgrade_Complete
+        };
+
+        // --
         //  Event Called for Z1_SendMessage
         public delegate bool Z1_CommLink_SendMessage(byte[] tMsg, out byte[] tRetMsg);
         public event Z1_CommLink_SendMessage Z1_SendMessage;
@@ -77,7 +102,7 @@ namespace Z1_DeviceClass
 
         private void SetBus_Testfile(Z1_CommBuses tBus, string tTestFileName)
         {
-            TestFile = new Z1_CommTestFile();
+            TestFile = new Z1_CommTestFile(tTestFileName);
             Z1_SendMessage = null;  // remove previuos back(s)
             Z1_SendMessage += TestFile.SendMessage;
         }

@@ -33,6 +33,11 @@ namespace Z1_DeviceClass
         private string DeviceFileName = "Z1_CommTestFile.xml";
         private string DeviceDBFileName = "Z1_DABSE.ZDB";
 
+        public Z1_CommTestFile(string tDeviceFileName)
+        {
+            DeviceFileName = tDeviceFileName;
+        }
+
 
         // Simulate (Emulate) the Device itself.
         public bool SendMessage(byte[] tMsg, out byte[] tRetMsg)
@@ -164,7 +169,7 @@ namespace Z1_DeviceClass
                     {
                         br.Close();
                     }
-                    Array.Copy(mybytes, 0, tRetMsg, 4, 8);
+                    Array.Copy(mybytes, 0, tRetMsg, 4, 16);
                     break;
                 #endregion
                 #region Update Device Parameters
@@ -185,6 +190,48 @@ namespace Z1_DeviceClass
                 #endregion
                 #region Update Date/Time
                 case Z1_Messages.MSG_UpdateDateTime:
+                    s = tMsg[2].ToString() + "," + tMsg[3].ToString() + "," + tMsg[4].ToString() + "," + tMsg[5].ToString() + "," + tMsg[6].ToString() + "," + tMsg[7].ToString();
+                    has.WriteString("DeviceSim", "DateTime", s);
+                    has.Save();
+                    break;
+                #endregion
+                #region Show Date/Time
+                case Z1_Messages.MSG_GetDateTime:
+                    s = has.ReadString("DeviceSim", "DateTime", "");
+                    reciparray = s.Split(',');
+                    if (reciparray.Length < 6)
+                    {
+                        Array.Resize(ref reciparray, 6);
+                    }
+                    tRetMsg[0] = Z1_Messages.MSG_Ack;
+                    tRetMsg[1] = 0x0A;
+                    tRetMsg[2] = Z1_Messages.MSG_GetDateTime;
+                    for (int i = 0; i < 6; i++)
+                    {
+                        if (!byte.TryParse(reciparray[i], out tRetMsg[3 + i])) { tRetMsg[3 + i] = 0; }
+                    }
+                    break;
+                #endregion
+                #region Show Firmware Version
+                case Z1_Messages.MSG_GetFirmwareVersion:
+                    s = has.ReadString("DeviceSim", "FirmwareVersion", "");
+                    reciparray = s.Split(',');
+                    if (reciparray.Length < 4)
+                    {
+                        Array.Resize(ref reciparray, 4);
+                    }
+                    tRetMsg[0] = Z1_Messages.MSG_Ack;
+                    tRetMsg[1] = 0x08;
+                    tRetMsg[2] = Z1_Messages.MSG_GetFirmwareVersion;
+                    for (int i = 0; i < 4; i++)
+                    {
+                        if (!byte.TryParse(reciparray[i], out tRetMsg[3 + i])) { tRetMsg[3 + i] = 0; }
+                    }
+                    break;
+                #endregion
+                #region Reset Database
+                case Z1_Messages.MSG_ResetDatabase:
+                    File.Delete(DeviceDBFileName);
                     break;
                 #endregion
             }

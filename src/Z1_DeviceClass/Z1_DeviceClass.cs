@@ -332,7 +332,7 @@ namespace Z1_DeviceClass
             {
                 try
                 {
-                    tDateTime = new DateTime(2000 + tRetMessage[2], tRetMessage[3],tRetMessage[4], tRetMessage[5], tRetMessage[6], tRetMessage[7]);
+                    tDateTime = new DateTime(2000 + tRetMessage[3], tRetMessage[4],tRetMessage[5], tRetMessage[6], tRetMessage[7], tRetMessage[8]);
                 }
                 catch (Exception ex)
                 {
