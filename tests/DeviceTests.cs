@@ -94,6 +94,7 @@ namespace tests
         public void ResetDatabaseLeavesNothingToUpload()
         {
             File.Copy(Shipped("Z1_DABSE.ZDB"), "Z1_DABSE.ZDB");
+            Assert.True(Device.UploadDatabaseFromDevice(DateTime.Now));
             Assert.True(Device.Z1_ResetDB());
             Assert.False(File.Exists("Z1_DABSE.ZDB"));
             Assert.False(Device.UploadDatabaseFromDevice(DateTime.Now));
