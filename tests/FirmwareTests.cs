@@ -66,6 +66,21 @@ namespace tests
             Assert.Equal(tImage.appDataForHex, tBack.appDataForHex);
             Assert.Equal(tImage.appDataForUpgrade, tBack.appDataForUpgrade);
             Assert.Equal(tImage.configData, tBack.configData);
+
+            // config in another 64K segment than the app data, off its boundary (hex 0x10100)
+            BinToHex.SaveToFile("far.hex", tImage.appDataForHex, 0x10100, Config);
+            Assert.Equal(Config, HexToBin.ParseFile("far.hex", AppStart, 2 * Words, Words, 0x8080, 2).configData);
+        }
+
+        [Fact]
+        public void DataStructGivesTheImageOfABlankDevice()
+        {
+            AppImage tBlank = HexToBin.ParseDataStruct(AppStart, 2 * Words, Words, ConfigStart, 2);
+            AppImage tParsed = Parse(EOF);
+
+            Assert.Equal(tParsed.appDataForHex, tBlank.appDataForHex);
+            Assert.Equal(tParsed.appDataForUpgrade, tBlank.appDataForUpgrade);
+            Assert.Equal(tParsed.configData, tBlank.configData);
         }
 
         [Fact]

@@ -30,9 +30,9 @@ namespace FirmwareUpgrade
 			for (int i = 0; i < configData.Length; i += 16)
 			{
 				int trueAddress = i + configAddress;
-				if (trueAddress % 65536 == 0)
+				if (trueAddress % 65536 == 0 || (i == 0 && (trueAddress >> 16) != ((appData.Length - 1) >> 16)))
 				{
-					//we are on top (or bottom) of an extended address - write the extended address line
+					//we are on top (or bottom) of an extended address, or the config starts outside the segment the app data ended in - write the extended address line
 					ushort extendedOffset = (ushort)((trueAddress >> 16) & 0xFFFF);
 					sb.AppendLine(GenerateExtendedAddressLine(extendedOffset));
 				}

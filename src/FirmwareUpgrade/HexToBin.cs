@@ -86,9 +86,9 @@ namespace FirmwareUpgrade
         }
 
         /// <summary>
-        /// Performs the same setup as ParseFile but reads no hex file and does not call parseLines;
-        /// the AppImage is built from whatever the two static buffers hold after they are cleared
-        /// here.
+        /// Performs the same setup as ParseFile but reads no hex file: parseLines is given only an
+        /// end-of-file record, so the AppImage is that of a blank device, every word the filler,
+        /// the config words at their defaults, and the CRC stored and checked as in ParseFile.
         /// </summary>
         public static AppImage ParseDataStruct(long appStartAddress, long appStopAddress, int programMemoryWordCount, int configStartAddress, int configWords, bool keepDataBeforeStartOfApp = false)
         {
@@ -183,7 +183,7 @@ namespace FirmwareUpgrade
 
                 ProgramData tData = new ProgramData();
 
-                ErrorCodes exit_code = ErrorCodes.EXITGOOD;
+                ErrorCodes exit_code = parseLines(new string[] { ":00000001FF" });
                 if (exit_code == ErrorCodes.EXITGOOD)
                 {
                     byte[] file = actualFileBuffer.ToArray();
