@@ -172,6 +172,13 @@ namespace tests
             Assert.False(tUSB.DeviceAttached(Z1_CommUSB.VALVIVO_VendorID, Z1_CommUSB.VALVIVO_Z1CPAP_ProductID));
             Assert.False(tUSB.FindDevice(Z1_CommUSB.VALVIVO_VendorID, Z1_CommUSB.VALVIVO_Z1CPAP_ProductID));
             Assert.False(tFound);
+
+            // the polling timer that FindDevice started stops at Disconnect
+            tUSB.Disconnect();
+            System.Threading.Thread.Sleep(100);
+            tFound = null;
+            System.Threading.Thread.Sleep(600);
+            Assert.Null(tFound);
         }
     }
 }

@@ -95,7 +95,7 @@ namespace Z1_DeviceClass
                 case Z1_Messages.MSG_GetDeviceID:
                     tRetMsg[0] = Z1_Messages.MSG_Ack;
                     tRetMsg[1] = 0x0C;
-                    tRetMsg[2] = Z1_Messages.MSG_GetRecipeFromDevice;
+                    tRetMsg[2] = Z1_Messages.MSG_GetDeviceID;
                     s = has.ReadString("DeviceSim", "DeviceID", "");
                     b = encoding.GetBytes(s.PadRight(8, ' '));
                     Array.Copy(b, 0, tRetMsg, 3, 8);
@@ -112,7 +112,7 @@ namespace Z1_DeviceClass
                 case Z1_Messages.MSG_GetPhysiciansID:
                     tRetMsg[0] = Z1_Messages.MSG_Ack;
                     tRetMsg[1] = 0x0C;
-                    tRetMsg[2] = Z1_Messages.MSG_GetRecipeFromDevice;
+                    tRetMsg[2] = Z1_Messages.MSG_GetPhysiciansID;
                     s = has.ReadString("DeviceSim", "PhysiciansID", "");
                     b = encoding.GetBytes(s.PadRight(8, ' '));
                     Array.Copy(b, 0, tRetMsg, 3, 8);
@@ -129,7 +129,7 @@ namespace Z1_DeviceClass
                 case Z1_Messages.MSG_GetPatientID:
                     tRetMsg[0] = Z1_Messages.MSG_Ack;
                     tRetMsg[1] = 0x0C;
-                    tRetMsg[2] = Z1_Messages.MSG_GetRecipeFromDevice;
+                    tRetMsg[2] = Z1_Messages.MSG_GetPatientID;
                     s = has.ReadString("DeviceSim", "PatientsID", "");
                     b = encoding.GetBytes(s.PadRight(8, ' '));
                     Array.Copy(b, 0, tRetMsg, 3, 8);
@@ -147,6 +147,10 @@ namespace Z1_DeviceClass
                     if (!System.IO.File.Exists(DeviceDBFileName))
                     {
                         return false;
+                    }
+                    if (br != null)
+                    {
+                        br.Close();
                     }
                     fs = new FileStream(DeviceDBFileName, FileMode.Open, FileAccess.Read);
                     br = new BinaryReader(fs);

@@ -110,6 +110,7 @@ namespace Z1_DeviceClass
         
         public void Disconnect()
         {
+            deviceConnectionTimer.Stop();
             hid.Disconnect();
             mConnected = false;
         }

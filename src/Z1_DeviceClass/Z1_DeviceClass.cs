@@ -338,6 +338,7 @@ namespace Z1_DeviceClass
                 {
                     Console.WriteLine(ex.Message);
                     tDateTime = new DateTime();
+                    return false;
                 }
 
                 ret = true;
@@ -598,11 +599,12 @@ namespace Z1_DeviceClass
             byte[] FileBuffer = ToByteArray();
 
             FileStream RecFile = new FileStream(tFileName, System.IO.FileMode.Create);
-            BinaryWriter br = new BinaryWriter(RecFile);
-
-            br.Write(FileBuffer);
-            br.Flush();
-            br.Close();
+            using (BinaryWriter br = new BinaryWriter(RecFile))
+            {
+                br.Write(FileBuffer);
+                br.Flush();
+                br.Close();
+            }
         }
 
         private byte[] ToByteArray()
