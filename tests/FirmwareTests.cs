@@ -121,7 +121,7 @@ namespace tests
         {
             string[] tLines = { Record(0x48, 0, Data), EOF };
             File.WriteAllLines("f.hex", tLines);
-            HexToBin.CreateDataClassFile1("f.hex", "V9", AppStart, 2 * Words, Words, ConfigStart, 2);
+            HexToBin.CreateDataClassFromHexFile("f.hex", "V9", AppStart, 2 * Words, Words, ConfigStart, 2);
             string tSource = File.ReadAllText(Path.Combine(Root, "Upgrade_CSharp_DataFiles", "FirmwareHexData_V9.cs"));
 
             Assert.Contains("public string pVersion = \"V9\";", tSource);

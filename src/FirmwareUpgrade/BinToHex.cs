@@ -107,7 +107,6 @@ namespace FirmwareUpgrade
 				result += data[i];
 			}
 			result = (byte)((result ^ 0xFF) + 1);
-			result = (byte)(result % 256);
 			return result;
 		}
 	}

@@ -165,7 +165,7 @@ namespace FirmwareUpgrade
                     //so we need to compensate for converting to a 24bit/word space to save bits
                     //bits to fit the correct memory layout.  compare the memory layouts in the SDCC vs MPASM files
 
-                    DEST_FILE_SIZE = (long)((double)ACTUAL_DEST_FILE_SIZE);
+                    DEST_FILE_SIZE = ACTUAL_DEST_FILE_SIZE;
 
                     //account for the 4byte/word formatting
                     APP_OFFSET = (ACTUAL_APP_OFFSET * 3) / 2;
@@ -180,8 +180,6 @@ namespace FirmwareUpgrade
                     APP_OFFSET = ACTUAL_APP_OFFSET;
                     APP_STOP = ACTUAL_APP_STOP;
                 }
-
-                ProgramData tData = new ProgramData();
 
                 ErrorCodes exit_code = parseLines(new string[] { ":00000001FF" });
                 if (exit_code == ErrorCodes.EXITGOOD)
@@ -215,7 +213,6 @@ namespace FirmwareUpgrade
             AppImage bits = new AppImage();
             ProgramData tData = new ProgramData();
 
-            tVers = new byte[4];
             tVers = tData.tVers;
 
             bits.appDataForHex = tData.appDataForHex;
@@ -231,7 +228,7 @@ namespace FirmwareUpgrade
         /// CreateAppImageFromDataClass reads back: pVersion, tVers, configAddress and the three
         /// byte arrays.
         /// </summary>
-        public static void CreateDataClassFromAppImage(AppImage tAppImagge, byte[] tVers)
+        public static void CreateDataClassFromAppImage(AppImage tAppImage, byte[] tVers)
         {
             string tString;
             string tPath;
@@ -260,7 +257,7 @@ namespace FirmwareUpgrade
             tOut.WriteLine("    };" + CRLF);
 
             // Written as eight hex digits so the int literal compiles as C#.
-            tOut.WriteLine("    public int configAddress = " + "0x" + tAppImagge.configAddress.ToString("X8") + ";" + CRLF);
+            tOut.WriteLine("    public int configAddress = " + "0x" + tAppImage.configAddress.ToString("X8") + ";" + CRLF);
 
             tOut.WriteLine("    public byte[] appDataForUpgrade = ");
             tOut.WriteLine("    {");
@@ -269,9 +266,9 @@ namespace FirmwareUpgrade
             // Each byte is emitted as "0xNN," and a line is written after every 16th byte (iDex
             // 15, 31, …) and after the last; CRLF is appended on top of WriteLine's own line end,
             // which leaves a blank line between groups.
-            for (int iDex = 0; iDex < tAppImagge.appDataForUpgrade.Count(); iDex++)
+            for (int iDex = 0; iDex < tAppImage.appDataForUpgrade.Count(); iDex++)
             {
-                tString += "0x" + tAppImagge.appDataForUpgrade[iDex].ToString("X2") + ",";
+                tString += "0x" + tAppImage.appDataForUpgrade[iDex].ToString("X2") + ",";
 
                 if (iDex % 16 == 15)
                 {
@@ -291,9 +288,9 @@ namespace FirmwareUpgrade
             tOut.WriteLine("    {");
 
             tString = "    ";
-            for (int iDex = 0; iDex < tAppImagge.appDataForHex.Count(); iDex++)
+            for (int iDex = 0; iDex < tAppImage.appDataForHex.Count(); iDex++)
             {
-                tString += "0x" + tAppImagge.appDataForHex[iDex].ToString("X2") + ",";
+                tString += "0x" + tAppImage.appDataForHex[iDex].ToString("X2") + ",";
 
                 if (iDex % 16 == 15)
                 {
@@ -313,9 +310,9 @@ namespace FirmwareUpgrade
             tOut.WriteLine("    {");
 
             tString = "    ";
-            for (int iDex = 0; iDex < tAppImagge.configData.Count(); iDex++)
+            for (int iDex = 0; iDex < tAppImage.configData.Count(); iDex++)
             {
-                tString += "0x" + tAppImagge.configData[iDex].ToString("X2") + ",";
+                tString += "0x" + tAppImage.configData[iDex].ToString("X2") + ",";
 
                 if (iDex % 16 == 15)
                 {
@@ -341,7 +338,7 @@ namespace FirmwareUpgrade
         /// Copies the hex file's raw lines, unparsed, into a ProgramData source file as a string
         /// array pData, and returns a new AppImage with null arrays.
         /// </summary>
-        public static AppImage CreateDataClassFile1(string filename, string tVersion, long appStartAddress, long appStopAddress, int programMemoryWordCount, int configStartAddress, int configWords, bool keepDataBeforeStartOfApp = false)
+        public static AppImage CreateDataClassFromHexFile(string filename, string tVersion, long appStartAddress, long appStopAddress, int programMemoryWordCount, int configStartAddress, int configWords, bool keepDataBeforeStartOfApp = false)
         {
             AppImage bits = new AppImage();
 
@@ -471,7 +468,7 @@ namespace FirmwareUpgrade
                     //so we need to compensate for converting to a 24bit/word space to save bits
                     //bits to fit the correct memory layout.  compare the memory layouts in the SDCC vs MPASM files
 
-                    DEST_FILE_SIZE = (long)((double)ACTUAL_DEST_FILE_SIZE);
+                    DEST_FILE_SIZE = ACTUAL_DEST_FILE_SIZE;
 
                     //account for the 4byte/word formatting
                     APP_OFFSET = (ACTUAL_APP_OFFSET * 3) / 2;
@@ -520,7 +517,7 @@ namespace FirmwareUpgrade
 
             Console.Write("Processing Lines. . .");
 
-            List<byte> current_line = new List<byte>();
+            List<byte> current_line;
 
             int bytecount;
             int counter;
@@ -652,10 +649,8 @@ namespace FirmwareUpgrade
 
 
 
-                    bool matchCRC = false;
-
                     //return CRC of file data from the offset of app
-                    matchCRC = (CRC16.CalcCRC(actualFileBuffer.ToArray(), (int)APP_OFFSET, actualFileBuffer.Count - (int)APP_OFFSET, 0) == 0);
+                    bool matchCRC = (CRC16.CalcCRC(actualFileBuffer.ToArray(), (int)APP_OFFSET, actualFileBuffer.Count - (int)APP_OFFSET, 0) == 0);
 
                     if (!matchCRC)
                     {
