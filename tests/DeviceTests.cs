@@ -78,7 +78,7 @@ namespace tests
         {
             File.Copy(Shipped("Z1_DABSE.ZDB"), "Z1_DABSE.ZDB");
             Z1_Database tFile = new Z1_Database();
-            Assert.True(tFile.ReadfromFile("Z1_DABSE.ZDB"));
+            Assert.True(tFile.ReadFromFile("Z1_DABSE.ZDB"));
 
             Assert.True(Device.UploadDatabaseFromDevice(DateTime.Now));
             Assert.Equal(tFile.Entries.Count, Device.DB.Entries.Count);
@@ -123,7 +123,7 @@ namespace tests
             Assert.Equal(2 * Z1_DatabaseRecord.RecordSize, new FileInfo("events.zdb").Length);
 
             Z1_Database tRead = new Z1_Database();
-            Assert.True(tRead.ReadfromFile("events.zdb"));
+            Assert.True(tRead.ReadFromFile("events.zdb"));
             Assert.Equal(2, tRead.Entries.Count);
             Assert.Equal(Z1_DatabaseRecordTypes.APNEA, tRead.Entries[0].Type);
             Assert.Equal(7, tRead.Entries[0].Number);

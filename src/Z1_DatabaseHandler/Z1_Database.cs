@@ -24,7 +24,7 @@ namespace Z1_DatabaseHandler
             return true;
         }
 
-        public bool ReadfromFile(string tFileName)
+        public bool ReadFromFile(string tFileName)
         {
             try
             {

@@ -87,7 +87,7 @@ namespace Z1_DeviceClass
                 case Z1_CommBuses.USB: SetBus_USB(); break;
                 case Z1_CommBuses.RS232: break;
                 case Z1_CommBuses.BLUETOOTH: break;
-                case Z1_CommBuses.TESTFILE: SetBus_Testfile(tBus, "Z1_CommTestFile.xml"); break;
+                case Z1_CommBuses.TESTFILE: SetBus_Testfile(tBus, Z1_CommTestFile.DefaultDeviceFileName); break;
             }
         }
 
@@ -120,8 +120,6 @@ namespace Z1_DeviceClass
         // SendMessage function takes the highest level of Control
         public bool SendMessage(byte[] tMsg, out byte[] tRetMsg)
         {
-            bool ReturnResult;
-
             // Calculate CheckSum of Byte Stream
             byte CheckSum = 0;
             for (int i = 0; i < tMsg.Count() - 1; i++)
@@ -133,11 +131,10 @@ namespace Z1_DeviceClass
 
             if (Z1_SendMessage == null)
             {
-                tRetMsg = new byte[1] { (byte)0 };
+                tRetMsg = new byte[1] { 0 };
                 return false;
             }
-            ReturnResult = Z1_SendMessage(tMsg, out tRetMsg);
-            return ReturnResult;
+            return Z1_SendMessage(tMsg, out tRetMsg);
         }
         // --
     }

@@ -30,7 +30,7 @@ namespace Z1_DeviceClass
         FileStream fs;
         BinaryReader br;
         public const string DefaultDeviceFileName = "Z1_CommTestFile.xml";
-        private string DeviceFileName = "Z1_CommTestFile.xml";
+        private string DeviceFileName = DefaultDeviceFileName;
         private string DeviceDBFileName = "Z1_DABSE.ZDB";
 
         public Z1_CommTestFile(string tDeviceFileName)
@@ -45,12 +45,11 @@ namespace Z1_DeviceClass
             tRetMsg = new byte[64];
             byte[] msg;
             string s = "";
-            String[] reciparray;
+            String[] fields;
             System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-            System.Text.UTF8Encoding encodingBack = new System.Text.UTF8Encoding();
             byte[] b;
             byte[] mybytes = new byte[16];
-            Settings has = new Settings(DeviceFileName);
+            Settings settings = new Settings(DeviceFileName);
 
             byte TopType = tMsg[0];
             switch (TopType)
@@ -66,28 +65,28 @@ namespace Z1_DeviceClass
                     msg[5] = tMsg[4];
                     msg[6] = tMsg[6];
                     s = msg[0].ToString() + "," + msg[1].ToString() + "," + msg[2].ToString() + "," + msg[3].ToString() + "," + msg[4].ToString() + "," + msg[5].ToString() + "," + msg[6].ToString();
-                    has.WriteString("DeviceSim", "Recipe", s);
-                    has.Save();
+                    settings.WriteString("DeviceSim", "Recipe", s);
+                    settings.Save();
                     break;
                 #endregion
                 #region Show recipe
                 case Z1_Messages.MSG_GetRecipeFromDevice:
-                    s = has.ReadString("DeviceSim", "Recipe", "");
-                    reciparray = s.Split(',');
-                    if (reciparray.Length < 7)
+                    s = settings.ReadString("DeviceSim", "Recipe", "");
+                    fields = s.Split(',');
+                    if (fields.Length < 7)
                     {
-                        Array.Resize(ref reciparray, 7);
+                        Array.Resize(ref fields, 7);
                     }
                     tRetMsg[0] = Z1_Messages.MSG_Ack;
                     tRetMsg[1] = 0x0C;
                     tRetMsg[2] = Z1_Messages.MSG_GetRecipeFromDevice;
-                    if (!byte.TryParse(reciparray[0], out tRetMsg[3])) { tRetMsg[3] = 0; }
-                    if (!byte.TryParse(reciparray[1], out tRetMsg[4])) { tRetMsg[4] = 0; }
-                    if (!byte.TryParse(reciparray[2], out tRetMsg[5])) { tRetMsg[5] = 0; }
-                    if (!byte.TryParse(reciparray[3], out tRetMsg[6])) { tRetMsg[6] = 0; }
-                    if (!byte.TryParse(reciparray[4], out tRetMsg[7])) { tRetMsg[7] = 0; }
-                    if (!byte.TryParse(reciparray[5], out tRetMsg[8])) { tRetMsg[8] = 0; }
-                    if (!byte.TryParse(reciparray[6], out tRetMsg[9])) { tRetMsg[9] = 0; }
+                    if (!byte.TryParse(fields[0], out tRetMsg[3])) { tRetMsg[3] = 0; }
+                    if (!byte.TryParse(fields[1], out tRetMsg[4])) { tRetMsg[4] = 0; }
+                    if (!byte.TryParse(fields[2], out tRetMsg[5])) { tRetMsg[5] = 0; }
+                    if (!byte.TryParse(fields[3], out tRetMsg[6])) { tRetMsg[6] = 0; }
+                    if (!byte.TryParse(fields[4], out tRetMsg[7])) { tRetMsg[7] = 0; }
+                    if (!byte.TryParse(fields[5], out tRetMsg[8])) { tRetMsg[8] = 0; }
+                    if (!byte.TryParse(fields[6], out tRetMsg[9])) { tRetMsg[9] = 0; }
                     tRetMsg[10] = 0;
                     break;
                 #endregion
@@ -96,16 +95,16 @@ namespace Z1_DeviceClass
                     tRetMsg[0] = Z1_Messages.MSG_Ack;
                     tRetMsg[1] = 0x0C;
                     tRetMsg[2] = Z1_Messages.MSG_GetDeviceID;
-                    s = has.ReadString("DeviceSim", "DeviceID", "");
+                    s = settings.ReadString("DeviceSim", "DeviceID", "");
                     b = encoding.GetBytes(s.PadRight(8, ' '));
                     Array.Copy(b, 0, tRetMsg, 3, 8);
                     break;
                 #endregion
                 #region Update DevID
                 case Z1_Messages.MSG_UpdateDeviceID:
-                    s = encodingBack.GetString(tMsg, 2, 8);
-                    has.WriteString("DeviceSim", "DeviceID", s);
-                    has.Save();
+                    s = encoding.GetString(tMsg, 2, 8);
+                    settings.WriteString("DeviceSim", "DeviceID", s);
+                    settings.Save();
                     break;
                 #endregion
                 #region Show PhyID
@@ -113,16 +112,16 @@ namespace Z1_DeviceClass
                     tRetMsg[0] = Z1_Messages.MSG_Ack;
                     tRetMsg[1] = 0x0C;
                     tRetMsg[2] = Z1_Messages.MSG_GetPhysiciansID;
-                    s = has.ReadString("DeviceSim", "PhysiciansID", "");
+                    s = settings.ReadString("DeviceSim", "PhysiciansID", "");
                     b = encoding.GetBytes(s.PadRight(8, ' '));
                     Array.Copy(b, 0, tRetMsg, 3, 8);
                     break;
                 #endregion
                 #region Update PhyID
                 case Z1_Messages.MSG_SetPhysiciansID:
-                    s = encodingBack.GetString(tMsg, 2, 8);
-                    has.WriteString("DeviceSim", "PhysiciansID", s);
-                    has.Save();
+                    s = encoding.GetString(tMsg, 2, 8);
+                    settings.WriteString("DeviceSim", "PhysiciansID", s);
+                    settings.Save();
                     break;
                 #endregion
                 #region Show PID
@@ -130,16 +129,16 @@ namespace Z1_DeviceClass
                     tRetMsg[0] = Z1_Messages.MSG_Ack;
                     tRetMsg[1] = 0x0C;
                     tRetMsg[2] = Z1_Messages.MSG_GetPatientID;
-                    s = has.ReadString("DeviceSim", "PatientsID", "");
+                    s = settings.ReadString("DeviceSim", "PatientsID", "");
                     b = encoding.GetBytes(s.PadRight(8, ' '));
                     Array.Copy(b, 0, tRetMsg, 3, 8);
                     break;
                 #endregion
                 #region Update PID
                 case Z1_Messages.MSG_SetPatientID:
-                    s = encodingBack.GetString(tMsg, 2, 8);
-                    has.WriteString("DeviceSim", "PatientsID", s);
-                    has.Save();
+                    s = encoding.GetString(tMsg, 2, 8);
+                    settings.WriteString("DeviceSim", "PatientsID", s);
+                    settings.Save();
                     break;
                 #endregion
                 #region Upload Start
@@ -154,7 +153,6 @@ namespace Z1_DeviceClass
                     }
                     fs = new FileStream(DeviceDBFileName, FileMode.Open, FileAccess.Read);
                     br = new BinaryReader(fs);
-                    mybytes = new byte[16];
                     tRetMsg[0] = Z1_Messages.MSG_Ack;
                     tRetMsg[1] = 0x05;
                     tRetMsg[2] = Z1_Messages.MSG_EventsUpload_Start;
@@ -195,41 +193,41 @@ namespace Z1_DeviceClass
                 #region Update Date/Time
                 case Z1_Messages.MSG_UpdateDateTime:
                     s = tMsg[2].ToString() + "," + tMsg[3].ToString() + "," + tMsg[4].ToString() + "," + tMsg[5].ToString() + "," + tMsg[6].ToString() + "," + tMsg[7].ToString();
-                    has.WriteString("DeviceSim", "DateTime", s);
-                    has.Save();
+                    settings.WriteString("DeviceSim", "DateTime", s);
+                    settings.Save();
                     break;
                 #endregion
                 #region Show Date/Time
                 case Z1_Messages.MSG_GetDateTime:
-                    s = has.ReadString("DeviceSim", "DateTime", "");
-                    reciparray = s.Split(',');
-                    if (reciparray.Length < 6)
+                    s = settings.ReadString("DeviceSim", "DateTime", "");
+                    fields = s.Split(',');
+                    if (fields.Length < 6)
                     {
-                        Array.Resize(ref reciparray, 6);
+                        Array.Resize(ref fields, 6);
                     }
                     tRetMsg[0] = Z1_Messages.MSG_Ack;
                     tRetMsg[1] = 0x0A;
                     tRetMsg[2] = Z1_Messages.MSG_GetDateTime;
                     for (int i = 0; i < 6; i++)
                     {
-                        if (!byte.TryParse(reciparray[i], out tRetMsg[3 + i])) { tRetMsg[3 + i] = 0; }
+                        if (!byte.TryParse(fields[i], out tRetMsg[3 + i])) { tRetMsg[3 + i] = 0; }
                     }
                     break;
                 #endregion
                 #region Show Firmware Version
                 case Z1_Messages.MSG_GetFirmwareVersion:
-                    s = has.ReadString("DeviceSim", "FirmwareVersion", "");
-                    reciparray = s.Split(',');
-                    if (reciparray.Length < 4)
+                    s = settings.ReadString("DeviceSim", "FirmwareVersion", "");
+                    fields = s.Split(',');
+                    if (fields.Length < 4)
                     {
-                        Array.Resize(ref reciparray, 4);
+                        Array.Resize(ref fields, 4);
                     }
                     tRetMsg[0] = Z1_Messages.MSG_Ack;
                     tRetMsg[1] = 0x08;
                     tRetMsg[2] = Z1_Messages.MSG_GetFirmwareVersion;
                     for (int i = 0; i < 4; i++)
                     {
-                        if (!byte.TryParse(reciparray[i], out tRetMsg[3 + i])) { tRetMsg[3 + i] = 0; }
+                        if (!byte.TryParse(fields[i], out tRetMsg[3 + i])) { tRetMsg[3 + i] = 0; }
                     }
                     break;
                 #endregion

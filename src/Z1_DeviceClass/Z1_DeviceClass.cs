@@ -32,7 +32,7 @@ namespace Z1_DeviceClass
             Comm = new Z1_Comm(tBus, tTestFileName);
         }
 
-        public string UpdateConectionStatus(Z1_Comm.Z1_CommBuses tBus, string tStr)
+        public string UpdateConnectionStatus(Z1_Comm.Z1_CommBuses tBus, string tStr)
         {
             string ret = ConnectionStatusString;
 
@@ -89,14 +89,14 @@ namespace Z1_DeviceClass
                     DB.AddRecord(tRec);
                 }
 
-            } // end of bBrowseBD
+            } // end of bBrowseDB
             return true;
         }
 
         private bool ReadDatabaseFromFile(string tFilename)
         {
             DB.Init();
-            return DB.ReadfromFile(tFilename); ;
+            return DB.ReadFromFile(tFilename);
         }
         
         private bool WriteDatabaseToFile(string tFilename)
@@ -112,13 +112,13 @@ namespace Z1_DeviceClass
             byte[] tMsgBuff = new byte[3];
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.ResetDevice;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
             Comm.SendMessage(tMsgBuff, out tRetMessage);
             
             return true;
         }
 
-        //recieve: ruturn the 4 firmware version bytes
+        //receive: return the 4 firmware version bytes
         public bool GetFirmwareVersion(out byte[] tVal)
         {
             bool bRes = false;
@@ -128,7 +128,7 @@ namespace Z1_DeviceClass
             tVal = new byte[4];
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.GetFirmware;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
 
             if (Comm.SendMessage(tMsgBuff, out tRetMessage))
             {
@@ -151,7 +151,7 @@ namespace Z1_DeviceClass
             byte[] tRetMessage;
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.SetRecipe;
-            tMsgBuff[1] = 0x8;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_UpdateRecipe;
 
             tMsgBuff[2] = Convert.ToByte(tToSend.TreatmentPressure * 10);
             tMsgBuff[3] = tToSend.RampTime;
@@ -169,7 +169,7 @@ namespace Z1_DeviceClass
             tToSend = new Z1_Recipe();
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.GetRecipe;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
             if (Comm.SendMessage(tMsgBuff, out tRetMessage))
             {
                 tToSend.TreatmentPressure = Convert.ToDouble( tRetMessage[3]) / 10;
@@ -193,7 +193,7 @@ namespace Z1_DeviceClass
             byte[] tRetMessage;
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.GetDeviceID;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
             if (Comm.SendMessage(tMsgBuff, out tRetMessage))
             {
                 UTF8Encoding enc = new UTF8Encoding();
@@ -237,7 +237,7 @@ namespace Z1_DeviceClass
             byte[] tRetMessage;
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.GetPhysiciansID;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
             if (Comm.SendMessage(tMsgBuff, out tRetMessage))
             {
                 UTF8Encoding enc = new UTF8Encoding();
@@ -282,7 +282,7 @@ namespace Z1_DeviceClass
             byte[] tRetMessage;
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.GetPatientsID;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
             if (Comm.SendMessage(tMsgBuff, out tRetMessage))
             {
                 UTF8Encoding enc = new UTF8Encoding();
@@ -326,7 +326,7 @@ namespace Z1_DeviceClass
             tDateTime = new DateTime();
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.GetDateTime;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
 
             if (Comm.SendMessage(tMsgBuff, out tRetMessage))
             {
@@ -374,7 +374,7 @@ namespace Z1_DeviceClass
             byte[] tRetMessage;
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.DeleteEvents;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
             
             return Comm.SendMessage(tMsgBuff, out tRetMessage);
          }
@@ -402,11 +402,9 @@ namespace Z1_DeviceClass
             byte[] tMsgBuff = new byte[3];
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.EventUploadNext;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
             
-            bool bRes = Comm.SendMessage(tMsgBuff, out tRetMessage);
-
-            return bRes;
+            return Comm.SendMessage(tMsgBuff, out tRetMessage);
         }
 
         #endregion
@@ -419,7 +417,7 @@ namespace Z1_DeviceClass
             byte[] tRetMessage;
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.FirmwareUpgradeStart;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
 
             return Comm.SendMessage(tMsgBuff, out tRetMessage);
         }
@@ -444,11 +442,9 @@ namespace Z1_DeviceClass
             byte[] tMsgBuff = new byte[3];
 
             tMsgBuff[0] = (byte)Z1_Comm.Z1_CommCommands.FirmwareUpgradeComplete;
-            tMsgBuff[1] = 0x3;
+            tMsgBuff[1] = Z1_Comm.MSGLEN_RequestingData;
 
-            bool bRes = Comm.SendMessage(tMsgBuff, out tRetMessage);
-
-            return bRes;
+            return Comm.SendMessage(tMsgBuff, out tRetMessage);
         }
 
         #endregion
@@ -599,11 +595,11 @@ namespace Z1_DeviceClass
             byte[] FileBuffer = ToByteArray();
 
             FileStream RecFile = new FileStream(tFileName, System.IO.FileMode.Create);
-            using (BinaryWriter br = new BinaryWriter(RecFile))
+            using (BinaryWriter bw = new BinaryWriter(RecFile))
             {
-                br.Write(FileBuffer);
-                br.Flush();
-                br.Close();
+                bw.Write(FileBuffer);
+                bw.Flush();
+                bw.Close();
             }
         }
 
@@ -632,10 +628,9 @@ namespace Z1_DeviceClass
         private bool FromByteArray(byte[] tBuff)
         {
             //calculate the checksum
-            Byte Sum = (Byte)0;
-            Sum = 0;
+            Byte Sum = 0;
 
-            for (short i = 0; i < 8; i++)
+            for (short i = 0; i < SizeOfRecipeFile; i++)
             {
                 Sum = (Byte)(Sum - tBuff[i]);
             }
@@ -647,11 +642,11 @@ namespace Z1_DeviceClass
             else
             {
 
-                TreatmentPressure = (double)tBuff[0] / 10.0;
+                TreatmentPressure = tBuff[0] / 10.0;
                 RampTime = tBuff[1];
-                RampMinPressure = (double)tBuff[2] / 10.0;
+                RampMinPressure = tBuff[2] / 10.0;
                 PatientRampTime = tBuff[3];
-                PatientRampMinPressure = (double)tBuff[4] / 10.0;
+                PatientRampMinPressure = tBuff[4] / 10.0;
                 RampEnabled = Convert.ToBoolean(tBuff[5]);
                 AllowPatientOverride = Convert.ToBoolean(tBuff[6]);
 
