@@ -199,36 +199,12 @@ namespace Z1_DeviceClass
                 #endregion
                 #region Show Date/Time
                 case Z1_Messages.MSG_GetDateTime:
-                    s = settings.ReadString("DeviceSim", "DateTime", "");
-                    fields = s.Split(',');
-                    if (fields.Length < 6)
-                    {
-                        Array.Resize(ref fields, 6);
-                    }
-                    tRetMsg[0] = Z1_Messages.MSG_Ack;
-                    tRetMsg[1] = 0x0A;
-                    tRetMsg[2] = Z1_Messages.MSG_GetDateTime;
-                    for (int i = 0; i < 6; i++)
-                    {
-                        if (!byte.TryParse(fields[i], out tRetMsg[3 + i])) { tRetMsg[3 + i] = 0; }
-                    }
+                    ReplyWithSettingBytes(settings, "DateTime", 6, tMsg[0], tRetMsg);
                     break;
                 #endregion
                 #region Show Firmware Version
                 case Z1_Messages.MSG_GetFirmwareVersion:
-                    s = settings.ReadString("DeviceSim", "FirmwareVersion", "");
-                    fields = s.Split(',');
-                    if (fields.Length < 4)
-                    {
-                        Array.Resize(ref fields, 4);
-                    }
-                    tRetMsg[0] = Z1_Messages.MSG_Ack;
-                    tRetMsg[1] = 0x08;
-                    tRetMsg[2] = Z1_Messages.MSG_GetFirmwareVersion;
-                    for (int i = 0; i < 4; i++)
-                    {
-                        if (!byte.TryParse(fields[i], out tRetMsg[3 + i])) { tRetMsg[3 + i] = 0; }
-                    }
+                    ReplyWithSettingBytes(settings, "FirmwareVersion", 4, tMsg[0], tRetMsg);
                     break;
                 #endregion
                 #region Reset Database
@@ -238,6 +214,24 @@ namespace Z1_DeviceClass
                 #endregion
             }
             return true;
+        }
+
+        // Acks a request with the first tCount comma-separated bytes of a DeviceSim setting, a missing
+        // or unreadable one as 0; the length counts Ack, length, request code, the bytes and the checksum.
+        private static void ReplyWithSettingBytes(Settings settings, string tKey, int tCount, byte tRequest, byte[] tRetMsg)
+        {
+            String[] fields = settings.ReadString("DeviceSim", tKey, "").Split(',');
+            if (fields.Length < tCount)
+            {
+                Array.Resize(ref fields, tCount);
+            }
+            tRetMsg[0] = Z1_Messages.MSG_Ack;
+            tRetMsg[1] = (byte)(tCount + 4);
+            tRetMsg[2] = tRequest;
+            for (int i = 0; i < tCount; i++)
+            {
+                if (!byte.TryParse(fields[i], out tRetMsg[3 + i])) { tRetMsg[3 + i] = 0; }
+            }
         }
 
         public static byte[] StringToByteArray(String str)
